@@ -1,5 +1,6 @@
 using System;
 using System.Reflection;
+using System.Text.Json.Nodes;
 using JetBrains.Annotations;
 using UnityEngine;
 

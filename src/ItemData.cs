@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// An item asset that tasks give as a reward.
+/// </summary>
+public class ItemData : ScriptableObject
+{
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class Map : MonoBehaviour
+{
+    public static GameObject mapObject;
+
+    void Awake()
+    {
+        mapObject = gameObject;
+    }
+}

@@ -1,0 +1,8 @@
+namespace Mimenia.SDK
+{
+    public interface ISerializable<T>
+    {
+        T Serialize();
+        void Deserialize( T _data );
+    }
+}
