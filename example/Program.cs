@@ -2,7 +2,6 @@
 // scene load would, steps frames, clicks the buttons and prints what happens.
 using System;
 using System.Collections.Generic;
-using Facebook.Unity;
 using Mimenia.SDK.GUI;
 using Mimenia.SDK.IAP;
 using Mimenia.SDK.Items;
@@ -13,12 +12,7 @@ using UnityEngine.UI;
 
 static class Program
 {
-    static void Frames(int count)
-    {
-        for (int i = 0; i < count; i++) Engine.Frame();
-    }
-
-    // An object that wakes only when activated, so that its fields can be set first, as a scene load does.
+    // Wakes only when activated, so that its fields are set first, as a scene load does.
     static GameObject Inactive(string name, Transform parent = null)
     {
         var go = new GameObject(name);
@@ -27,16 +21,13 @@ static class Program
         return go;
     }
 
-    static AnimatorController Controller(params string[] states) => new AnimatorController
+    static Animator Animated(GameObject go, params string[] states)
     {
-        layers = new[] { Array.ConvertAll(states, s => (s, 1f)) },
-        parameters = new[]
-        {
-            new AnimatorControllerParameter { name = "move", type = AnimatorControllerParameterType.Trigger },
-            new AnimatorControllerParameter { name = "speed", type = AnimatorControllerParameterType.Float },
-            new AnimatorControllerParameter { name = "random", type = AnimatorControllerParameterType.Float },
-        },
-    };
+        var animator = go.AddComponent<Animator>();
+        var parameters = Array.ConvertAll(new[] { "speed", "random" }, p => new AnimatorControllerParameter { name = p, type = AnimatorControllerParameterType.Float });
+        animator.controller = new AnimatorController { layers = new[] { Array.ConvertAll(states, s => (s, 1f)) }, parameters = parameters };
+        return animator;
+    }
 
     static string State(Animator animator) =>
         Array.Find(animator.controller.layers[0], s => Animator.StringToHash(s.name) == animator.GetCurrentAnimatorStateInfo(0).shortNameHash).name;
@@ -45,14 +36,11 @@ static class Program
     {
         Console.WriteLine($"{CurrentBundle.name} {CurrentBundle.version}, {CurrentBundle.identifier}, revision {CurrentBundle.revision}");
         new GameObject("Camera").AddComponent<Camera>();
-
         var map = Inactive("Map");
         map.AddComponent<Map>();
-        var mapAnimator = map.AddComponent<Animator>();
-        mapAnimator.controller = Controller("off", "on");
         map.AddComponent<Train>();
+        var mapAnimator = Animated(map, "off", "on");
         map.SetActive(true);
-
         var playerObject = Inactive("Player");
         var player = playerObject.AddComponent<Player>();
         playerObject.AddComponent<PlayerItems>();
@@ -65,145 +53,111 @@ static class Program
         delivery.RewardList.Items.Add(wood);
         tasks.entries.Add(delivery);
         tasks.entries.Add(new TaskData { id = 2, name = "Build a house", Category = QuestType.Order });
-        tasks.Settings.Add(new TaskDatabase.CategorySettings { Category = QuestType.Train });
         var units = ScriptableObject.CreateInstance<UnitDatabase>();
         units.entries.Add(new UnitData { id = 7, name = "Worker" });
-        var data = Inactive("DataManager");
-        var manager = data.AddComponent<DataManager>();
+        var manager = Inactive("DataManager").AddComponent<DataManager>();
         Engine.Set(manager, "unitDatabase", units);
         Engine.Set(manager, "taskDatabase", tasks);
-        data.SetActive(true);
-        Console.WriteLine($"Task 1: {TaskDatabase.instance[1].name}, category {tasks.GetCategory(delivery.GetCategoryID())}");
-        Console.WriteLine($"Train tasks: {TaskDatabase.instance.GetByCategory(QuestType.Train).Count}, of Train or Order: {tasks.GetByCategory(QuestType.Train, QuestType.Order).Count}");
-        Console.WriteLine($"Wood comes from: {tasks.GetProducers(wood)[0].name}; Train price formula: {tasks.Settings[0].TaskPrice.Formula}");
-        Console.WriteLine($"Unit 7: {UnitDatabase.instance[7].name}, category {units.GetCategory(0)}; unit 8: {units[8]?.name ?? "none"}");
-        var idObject = Inactive("IdPropertyExample");
-        idObject.AddComponent<IdPropertyExample>().id = 7;
-        idObject.SetActive(true);
+        manager.gameObject.SetActive(true);
+        Console.WriteLine($"Task 1: {TaskDatabase.instance[1].name} ({tasks.GetCategory(delivery.GetCategoryID())}); Train or Order tasks: {tasks.GetByCategory(QuestType.Train, QuestType.Order).Count}; wood from: {tasks.GetProducers(wood)[0].name}");
+        Console.WriteLine($"Unit 7: {UnitDatabase.instance[7].name} ({units.GetCategory(0)}); unit 8: {units[8]?.name ?? "none"}; IdPropertyExample prints:");
+        new GameObject("IdPropertyExample").AddComponent<IdPropertyExample>().id = 7;
+        Engine.Frame();
 
         var prefab = new GameObject("Unit");
-        var body = new GameObject("Body");
-        body.transform.parent = prefab.transform;
-        body.AddComponent<Animator>().controller = Controller("idle", "idle2", "move", "pause");
-        body.AddComponent<SpriteRenderer>().sprite = new Sprite();
+        Animated(new GameObject("Body") { transform = { parent = prefab.transform } }, "idle", "idle2", "move", "pause");
         var look = prefab.AddComponent<UnitAppearance2D>();
-        look.idleAnimationStates.Add("idle");
-        look.idleAnimationStates.Add("idle2");
+        look.idleAnimationStates.AddRange(new StringHashed[] { "idle", "idle2" });
         look.OnPauseAnimation = "pause";
-        var node = new GameObject("Node");
-        node.transform.localPosition = new Vector3(3, 1);
+        var node = new GameObject("Node") { transform = { localPosition = new Vector3(3, 1) } };
         var unit = UnitAppearance.Spawn(node.transform, prefab.transform);
-        Console.WriteLine($"Spawned under {unit.transform.parent.name} at {unit.transform.position}, scale {unit.transform.localScale}");
-        Frames(23);
-        Console.WriteLine($"Scale after 23 frames: {unit.transform.localScale}");
-        Frames(30);
-        Console.WriteLine($"Scale after 53 frames: {unit.transform.localScale}");
+        var body = unit.Animator;
+        for (int frame = 0; frame <= 50; frame++, Engine.Frame())
+            if (frame % 25 == 0) Console.WriteLine($"Spawned unit at {unit.transform.position}, frame {frame}: scale {unit.transform.localScale}");
         unit.OnMove(new Vector3(10, 1));
-        Console.WriteLine($"Move right: state {State(unit.Animator)}, moving {unit.IsMoving}, reverted {unit.Reverted}");
+        Console.WriteLine($"Move right: {State(body)}, reverted {unit.Reverted}");
         unit.OnStop();
-        float random = unit.Animator.GetFloat(Hash.random);
-        Frames(130);
-        Console.WriteLine($"Stop: state {State(unit.Animator)}, random {random:0.00} then {unit.Animator.GetFloat(Hash.random):0.00}");
+        float random = body.GetFloat(Hash.random);
+        for (int i = 0; i < 130; i++) Engine.Frame();
+        Console.WriteLine($"Stop: {State(body)}, random {random:0.00} then {body.GetFloat(Hash.random):0.00}");
         unit.OnPause();
         unit.speed = 2;
         unit.gameObject.SetActive(false);
         unit.gameObject.SetActive(true);
-        Console.WriteLine($"Pause, then disable and enable: state {State(unit.Animator)}, speed {unit.Animator.GetFloat(Hash.idSpeed)}");
+        Console.WriteLine($"Pause, disable, enable: {State(body)}, speed {body.GetFloat(Hash.idSpeed)}");
         UnitAppearance.Despawn(unit);
-        Console.WriteLine($"Despawned: {(bool)unit}");
 
         var car = new GameObject("Car");
-        car.AddComponent<Animator>().controller = Controller("stoit_levo", "stoit_pravo", "edet_levo", "edet_pravo");
+        var carAnimator = Animated(car, "stoit_levo", "stoit_pravo", "edet_levo", "edet_pravo");
         var carLook = car.AddComponent<UnitAppearance2DCarMechanim>();
-        carLook.OnMove(new Vector3(-0.01f, -0.01f), 3);
-        Console.WriteLine($"Car moves down-left: {State(carLook.Animator)} at speed {carLook.Animator.speed:0.00}, reverted {carLook.Reverted}");
+        carLook.OnMove(new Vector3(0.01f, -0.01f), 3);
+        Console.WriteLine($"Car moves down-right: {State(carAnimator)} at speed {carAnimator.speed:0.00}, reverted {carLook.Reverted}");
         carLook.OnMove(new Vector3(1, 1), 3);
         carLook.OnStop();
-        Console.WriteLine($"Car moved up-right and stopped: {State(carLook.Animator)} at speed {carLook.Animator.speed}, reverted {carLook.Reverted}");
+        Console.WriteLine($"Car moves up-right, stops: {State(carAnimator)} at speed {carAnimator.speed}");
 
-        var spine = new GameObject("SpineUnit");
-        var skeleton = spine.AddComponent<SkeletonAnimation>();
-        var spineLook = spine.AddComponent<UnitAppearance2DSpine>();
-        spineLook.idleAnimationStates.Add("idle");
-        spineLook.OnPauseAnimation = "sit";
-        spineLook.OnMove(new Vector3(-1, 0));
+        var skeleton = new GameObject("SpineUnit").AddComponent<SkeletonAnimation>();
+        var spine = skeleton.gameObject.AddComponent<UnitAppearance2DSpine>();
+        spine.idleAnimationStates.Add("idle");
+        spine.OnMove(Vector3.right);
         Console.WriteLine($"Spine unit moves: {skeleton.AnimationName}");
-        spineLook.OnStop();
-        Console.WriteLine($"Spine unit stops: {skeleton.AnimationName}");
-        spineLook.OnPause();
-        Console.WriteLine($"Spine unit pauses: {skeleton.AnimationName}");
-        spineLook.TriggerState(Hash.idMove);
-
-        var spineCar = new GameObject("SpineCar");
-        var carSkeleton = spineCar.AddComponent<SkeletonAnimation>();
-        spineCar.AddComponent<UnitAppearance2DCarSpine>().OnMove(new Vector3(1, 1));
-        Console.WriteLine($"Spine car moves up-right: {carSkeleton.AnimationName}, with a Billboard: {spineCar.GetComponent<Billboard>() != null}");
+        spine.TriggerState(Hash.idMove);
+        var carSkeleton = new GameObject("SpineCar").AddComponent<SkeletonAnimation>();
+        carSkeleton.gameObject.AddComponent<UnitAppearance2DCarSpine>().OnMove(new Vector3(1, 1));
+        Console.WriteLine($"Spine car moves up-right: {carSkeleton.AnimationName}, Billboard added: {carSkeleton.GetComponent<Billboard>() != null}");
 
         var banner = Inactive("Banner");
         Inactive("Image", banner.transform).AddComponent<RawImage>();
         Inactive("Label", banner.transform).AddComponent<Text>();
         var button = banner.AddComponent<BannerButton>();
         banner.SetActive(true);
-        var texture = new Texture();
-        button.init(new LoadedFile(texture, new Dictionary<FileParam, string> { [FileParam.DESCR] = "Summer sale", [FileParam.URL] = "https://store.example/sale" }));
-        Console.WriteLine($"Banner shows its texture: {button.img.texture == texture}, text: {button.text.text}");
+        button.init(new LoadedFile(new Texture(), new Dictionary<FileParam, string> { [FileParam.DESCR] = "Summer sale", [FileParam.URL] = "https://store.example/sale" }));
+        Console.WriteLine($"Banner: {button.text.text}, texture shown: {button.img.texture != null}; click:");
         button.onClick.Invoke();
 
         IAPWrapper.Purchase("gold_10");
         new GameObject("Store").AddComponent<IAPFBWrapper>();
         Engine.Frame();
         IAPWrapper.Purchase("gold_10");
-        Console.WriteLine($"Signed in as {AccessToken.CurrentAccessToken.UserId}; saved player: {player.Serialize().ToJsonString()}");
+        Console.WriteLine($"Saved player: {player.Serialize().ToJsonString()}");
 
-        Console.WriteLine($"Bank before any is awake: {BankBundles.list == null}");
-        var bank = Inactive("Bank");
-        var bundles = bank.AddComponent<BankBundles>();
+        var bundles = Inactive("Bank").AddComponent<BankBundles>();
         Engine.Set(bundles, "savedList", new List<VirtualGood> { new VirtualGood { id = "gold_10" }, new VirtualGood { id = "gold_50" } });
-        Engine.Set(bundles, "specialOffers", new List<VirtualGood> { new VirtualGood { id = "starter" } });
-        bank.SetActive(true);
-        Console.WriteLine($"Bank: {string.Join(", ", BankBundles.list.ConvertAll(g => g.id))}; offers: {BankBundles.SpecialOffers[0].id}");
+        bundles.gameObject.SetActive(true);
+        Console.WriteLine($"Bank: {string.Join(", ", BankBundles.list.ConvertAll(g => g.id))}");
 
-        var windowObject = Inactive("Window");
-        var window = windowObject.AddComponent<SampleWindow>();
+        var window = Inactive("Window").AddComponent<SampleWindow>();
         var close = new GameObject("Close").AddComponent<Button>();
         var some = new GameObject("Some").AddComponent<Button>();
         Engine.Set(window, "closeButton", close);
         Engine.Set(window, "someButton", some);
         window.Open();
-        Console.WriteLine($"Window open: {windowObject.activeSelf}");
         some.onClick.Invoke();
         close.onClick.Invoke();
-        Console.WriteLine($"Window open after close: {windowObject.activeSelf}");
+        Console.WriteLine($"Window shown after close: {window.gameObject.activeSelf}");
 
-        var sliderObject = Inactive("Slider");
-        var slider = sliderObject.AddComponent<UIValueSliderWithArrow>();
+        var slider = Inactive("Slider").AddComponent<UIValueSliderWithArrow>();
         var arrow = new GameObject("Arrow").transform;
         Engine.Set(slider, "arrow", arrow);
         slider.countText = new GameObject("Count").AddComponent<Text>();
-        slider.min = -100;
-        slider.max = 100;
-        slider.maxValue = 100;
-        sliderObject.SetActive(true);
-        slider.value = 25;
-        Console.WriteLine($"Slider at 25 of 100: arrow x {arrow.localPosition.x}, text {slider.countText.text}");
-        slider.showAsPercentage = true;
-        slider.value = 150;
-        Console.WriteLine($"Slider at 150 of 100: arrow x {arrow.localPosition.x}, text {slider.countText.text}");
+        (slider.min, slider.max, slider.maxValue) = (-100, 100, 100);
+        slider.gameObject.SetActive(true);
+        foreach (int value in new[] { 25, 150 })
+        {
+            slider.value = value;
+            Console.WriteLine($"Slider at {value} of 100: arrow x {arrow.localPosition.x}, text {slider.countText.text}");
+        }
 
         IDropTarget target = new GameObject("DropTarget").AddComponent<DropTargetSample>();
-        Console.WriteLine($"Drop target: {target.GetTarget().name}, Animator {target.GetAnimator()?.ToString() ?? "none"}, trigger {target.GetAnimatorDropTriggerName() ?? "none"}");
+        Console.WriteLine($"Drop target: {target.GetTarget().name}, Animator {target.GetAnimator()?.name ?? "none"}, trigger {target.GetAnimatorDropTriggerName() ?? "none"}");
 
-        var marqueeObject = Inactive("Marquee");
-        var marquee = marqueeObject.AddComponent<EntityMarquee>();
-        Inactive("Chest", marqueeObject.transform).AddComponent<Chest>();
-        marqueeObject.SetActive(true);
-        Console.WriteLine($"Marquee view on: chest {marquee.Chest.name}, map plays {State(mapAnimator)}");
+        var marquee = Inactive("Marquee").AddComponent<EntityMarquee>();
+        Inactive("Chest", marquee.transform).AddComponent<Chest>();
+        marquee.gameObject.SetActive(true);
         Player.Quests.TrainSent();
-        Console.WriteLine($"Train sent: map plays {State(mapAnimator)}");
+        Console.WriteLine($"Marquee on, chest {marquee.Chest.name}; train sent: map plays {State(mapAnimator)}");
+        marquee.gameObject.SetActive(false);
         Player.Quests.TrainReturned();
-        Console.WriteLine($"Train back: map plays {State(mapAnimator)}");
-        marqueeObject.SetActive(false);
-        Player.Quests.TrainSent();
-        Console.WriteLine($"Marquee view off: chest {marquee.Chest?.name ?? "none"}, map after a send plays {State(mapAnimator)}");
+        Console.WriteLine($"Marquee off, chest {marquee.Chest?.name ?? "none"}; train back: map plays {State(mapAnimator)}");
     }
 }

@@ -15,19 +15,12 @@ public class Expression
 }
 
 /// <summary>
-/// Names an argument that the formula in the field may use, with its default value.
+/// Names, for the editor, an argument that the formula in the field may use, with its default value.
 /// </summary>
 [AttributeUsage( AttributeTargets.Field, AllowMultiple = true )]
 public class ExpressionArgumentAttribute : Attribute
 {
-    public readonly string Name;
-    public readonly float Default;
-    public readonly string Description;
-
     public ExpressionArgumentAttribute( string _name, float _default, string _description )
     {
-        Name = _name;
-        Default = _default;
-        Description = _description;
     }
 }

@@ -43,12 +43,11 @@ public abstract class Scene : IDisposable
         animator.controller = new AnimatorController
         {
             layers = new[] { Array.ConvertAll(states, s => (s, s == "pause" ? 2f : 1f)) },
-            parameters = new[]
+            parameters = Array.ConvertAll(new[] { "move", "speed", "random" }, p => new AnimatorControllerParameter
             {
-                new AnimatorControllerParameter { name = "move", type = AnimatorControllerParameterType.Trigger },
-                new AnimatorControllerParameter { name = "speed", type = AnimatorControllerParameterType.Float },
-                new AnimatorControllerParameter { name = "random", type = AnimatorControllerParameterType.Float },
-            },
+                name = p,
+                type = p == "move" ? AnimatorControllerParameterType.Trigger : AnimatorControllerParameterType.Float,
+            }),
         };
         return animator;
     }
