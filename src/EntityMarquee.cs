@@ -17,7 +17,7 @@ public class EntityMarquee : EntityRepairable {
         if (_myAnimator != null && _myAnimator.isInitialized) {
             _myAnimator.Play(Train.instance.unlocked ? "on" : "off");
         }
-        Player.Quests.OnTrainReturn += TrainOnOnReturn;
+        Player.Quests.OnTrainReturn += QuestsOnOnTrainReturn;
         Player.Quests.OnTrainSend += QuestsOnOnTrainSend;
     }
 
@@ -27,7 +27,7 @@ public class EntityMarquee : EntityRepairable {
         }
     }
 
-    void TrainOnOnReturn() {
+    void QuestsOnOnTrainReturn() {
         if (_myAnimator != null && _myAnimator.isInitialized) {
             _myAnimator.Play("off");
         }
@@ -41,7 +41,7 @@ public class EntityMarquee : EntityRepairable {
         _myAnimator = null;
         // Mirrors the subscriptions in OnViewEnable; without it each re-enable adds another
         // handler.
-        Player.Quests.OnTrainReturn -= TrainOnOnReturn;
+        Player.Quests.OnTrainReturn -= QuestsOnOnTrainReturn;
         Player.Quests.OnTrainSend -= QuestsOnOnTrainSend;
     }
 }

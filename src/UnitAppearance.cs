@@ -300,10 +300,10 @@ public abstract class UnitAppearance : MonoBehaviour
 
 		if(Animator != null && m_Parameters != null)
 		{
-			var contains = m_Parameters.GetEnumerator();
-			while(contains.MoveNext())
+			var enumerator = m_Parameters.GetEnumerator();
+			while(enumerator.MoveNext())
 			{
-				var current = contains.Current;
+				var current = enumerator.Current;
 				
 				switch(current.Value.m_Type)
 				{
@@ -377,10 +377,10 @@ public abstract class UnitAppearance : MonoBehaviour
 		}
 		if(Animator != null)
 		{
-			var contains = m_Parameters.GetEnumerator();
-			while(contains.MoveNext())
+			var enumerator = m_Parameters.GetEnumerator();
+			while(enumerator.MoveNext())
 			{
-				var current = contains.Current;
+				var current = enumerator.Current;
 				
 				switch(current.Value.m_Type)
 				{

@@ -34,10 +34,10 @@ namespace Mimenia.SDK.IAP
             else
             {
                 string requestID = result.ResultDictionary["request_id"].ToString();
-                string[] jRid = requestID.Split(':');
-                if (jRid.Length == 3)
+                string[] requestIdParts = requestID.Split(':');
+                if (requestIdParts.Length == 3)
                 {
-                    PlayerItems.purchase(jRid[1]);
+                    PlayerItems.purchase(requestIdParts[1]);
                 }else{
                     Debug.Log("values error ");
                 }
