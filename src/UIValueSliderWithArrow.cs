@@ -39,11 +39,11 @@ public class UIValueSliderWithArrow : UIValueSlider {
     protected override void SetValue (int _value)
 		{							
 				if (maxValue > 0) {
-						float temp = Mathf.Clamp01 ((float)_value / (float)maxValue);
+						float fraction = Mathf.Clamp01 ((float)_value / maxValue);
 
-						progress = temp;
+						progress = fraction;
 						if (showAsPercentage) {
-								countText.text = (temp * 100).ToString ("##0") + "%";
+								countText.text = (fraction * 100).ToString ("##0") + "%";
 						} else {
 								countText.text = _value + "/" + maxValue;
 						}

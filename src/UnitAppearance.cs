@@ -94,7 +94,7 @@ public abstract class UnitAppearance : MonoBehaviour
         appearanceObject.parent = appearanceNode;
         appearanceObject.localPosition = Vector3.zero;
 
-		TweenScaleMulti.Begin(appearanceObject.gameObject, .75f, appearanceObject.transform.localScale, new [] {Vector3.one * 0.050f, Vector3.one * 1.1f, Vector3.one});
+		TweenScaleMulti.Begin(appearanceObject.gameObject, .75f, appearanceObject.localScale, new [] {Vector3.one * 0.050f, Vector3.one * 1.1f, Vector3.one});
 
 		return appearanceObject.GetComponent<UnitAppearance>();
     }
